@@ -499,11 +499,11 @@ namespace ModifyXgfunixFiles
                                             productName, useCustomPagesize, useCustomResolution, useCustomColorant));
                     }
                 }
-                catch (System.IO.IOException impedimentOne)
+                catch (System.IO.IOException ioException)
                 {
                     hasImproperInstall = true;
 
-                    WriteConsoleMessage(string.Format("\n\n ERROR! FFPS was not stopped before running this installer!\nIOException: {0}.\n", impedimentOne));
+                    WriteConsoleMessage(string.Format("\n\n ERROR! FFPS was not stopped before running this installer!\nIOException: {0}.\n", ioException));
                 }
             }
             else
@@ -612,12 +612,12 @@ namespace ModifyXgfunixFiles
                     WriteConsoleMessage(string.Format("\n No modifications made to: {0}", startupVIPPFilePath));
                 }
             }
-            catch (System.IO.IOException impedimentOne)
+            catch (System.IO.IOException ioException)
             {
                 hasImproperInstall = true;
 
                 WriteConsoleMessage(string.Format("\n\n ERROR! Problem updating {0}\nIOException: {1}.\n",
-                                                  startupVIPPFilePath, impedimentOne));
+                                                  startupVIPPFilePath, ioException));
             }
 
             return hasImproperInstall;
@@ -793,12 +793,12 @@ namespace ModifyXgfunixFiles
                     WriteConsoleMessage(string.Format("\n No modifications made to: {0}", jobOptionsFilePath));
                 }
             }
-            catch (System.IO.IOException impedimentOne)
+            catch (System.IO.IOException ioException)
             {
                 hasImproperInstall = true;
 
                 WriteConsoleMessage(string.Format("\n\n ERROR! Problem updating {0}\nIOException: {1}.\n",
-                                                  jobOptionsFilePath, impedimentOne));
+                                                  jobOptionsFilePath, ioException));
             }
 
             return hasImproperInstall;
@@ -889,12 +889,12 @@ namespace ModifyXgfunixFiles
                     WriteConsoleMessage(string.Format("\n No modifications made to: {0}", xgfFilePath));
                 }
             }
-            catch (System.IO.IOException impedimentOne)
+            catch (System.IO.IOException ioException)
             {
                 hasImproperInstall = true;
 
                 WriteConsoleMessage(string.Format("\n\n ERROR! Problem updating {0}\nIOException: {1}.\n",
-                                                  xgfFilePath, impedimentOne));
+                                                  xgfFilePath, ioException));
             }
 
             return hasImproperInstall;
@@ -1050,12 +1050,12 @@ namespace ModifyXgfunixFiles
                     WriteConsoleMessage(string.Format("\n No modifications made to: {0}", xgfunixrunFilePath));
                 }
             }
-            catch (System.IO.IOException impedimentOne)
+            catch (System.IO.IOException ioException)
             {
                 hasImproperInstall = true;
 
                 WriteConsoleMessage(string.Format("\n\n ERROR! Problem updating {0}\nIOException: {1}.\n",
-                                                  xgfunixrunFilePath, impedimentOne));
+                                                  xgfunixrunFilePath, ioException));
             }
 
             return hasImproperInstall;
