@@ -361,7 +361,7 @@ namespace ModifyXgfunixFiles
                 bool retrievedFamily        = false;
                 bool retrievedFileSystem    = false;
 
-                bool psfsIsAThing           = false;
+                bool fileSystemIsPsfs       = false;
 
                 try
                 {
@@ -444,7 +444,7 @@ namespace ModifyXgfunixFiles
                             }
                             else if (Line.Contains("PSFS"))
                             {
-                                psfsIsAThing = true;
+                                fileSystemIsPsfs = true;
 
                                 WriteConsoleMessage("\n The PStoPDF entry was found and is set to 'PSFS'.");
                             }
@@ -481,7 +481,7 @@ namespace ModifyXgfunixFiles
 
                         if (retrievedFileSystem == true)
                         {
-                            if (psfsIsAThing == true)
+                            if (fileSystemIsPsfs == true)
                             {
                                 isOsFormat = true;
 
@@ -661,7 +661,7 @@ namespace ModifyXgfunixFiles
 
                     int startPositionOpenBracket           = 0;
                     int startPositionClosedBracket         = 0;
-                    int startPositionObrefenResolutionString = 0;
+                    int startPositionXeroxResolutionString = 0;
 
                     if (!useCustomPagesize && line.Contains("/PageSize ["))
                     {
@@ -706,7 +706,7 @@ namespace ModifyXgfunixFiles
                     }
                     else if (useCustomPagesize && line.Contains("/PageSize ["))
                     {
-                        // The Obrefen-defaultpagesize has been added to the colors dictionary that
+                        // The xeroxdefaultpagesize has been added to the colors dictionary that
                         // is on the operand stack before the setpagedeice operator is called.
                         startPositionOpenBracket = line.IndexOf("[");
                         begLine = line.Substring(0, startPositionOpenBracket);
@@ -721,9 +721,9 @@ namespace ModifyXgfunixFiles
                     }
                     else if (!useCustomResolution && line.Contains("/HWResolution xeroxresolution"))
                     {
-                        startPositionObrefenResolutionString = line.IndexOf(xeroxresolution);
+                        startPositionXeroxResolutionString = line.IndexOf(xeroxresolution);
 
-                        begLine = line.Substring(0, startPositionObrefenResolutionString);
+                        begLine = line.Substring(0, startPositionXeroxResolutionString);
 
                         newLine = begLine + xeroxresolutionBracket;
 
