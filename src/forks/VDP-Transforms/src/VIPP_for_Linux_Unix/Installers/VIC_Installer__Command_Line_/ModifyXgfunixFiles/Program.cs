@@ -27,8 +27,6 @@ namespace ModifyXgfunixFiles
             int jobOptionsFileModifiedCounter = 0;
             int jobOptionsFileModifiedTotal   = 0;
 
-            int returnValue = 0;
-
             if (args.Length > 0)
             {
                 if ((args.Length > 1) && (args[1] == "false"))
@@ -322,7 +320,7 @@ namespace ModifyXgfunixFiles
 
             WriteConsoleMessage("\n");
 
-            return returnValue;
+            return 0;
         }
 
         private static bool GetServerDotConfigInfo(string xpsDataFFPS, out bool isOsFormat, out bool useCustomPagesize,
@@ -402,7 +400,7 @@ namespace ModifyXgfunixFiles
                             {
                                 versionMinor = 0;
 
-                                WriteConsoleMessage(string.Format("\n There is no minor version number."));
+                                WriteConsoleMessage("\n There is no minor version number.");
                             }
                             else
                             {
@@ -1000,15 +998,13 @@ namespace ModifyXgfunixFiles
                     }
                     else if (line.Contains("/vpcpfd/"))
                     {
-                        string appendXpsDataSS = xpsDataSS;
-
                         startPositionOpenParenthesis = line.IndexOf("(") + 1;
                         startPositionFirstPathCharacter = line.IndexOf("/vpcpfd") + 1;
 
                         begLine = line.Substring(0, startPositionOpenParenthesis);
                         endLine = line.Substring(startPositionFirstPathCharacter, line.Length - startPositionFirstPathCharacter);
 
-                        newLine = begLine + appendXpsDataSS + "data/xgfc/" + endLine;
+                        newLine = begLine + xpsDataSS + "data/xgfc/" + endLine;
 
                         sb.AppendFormat("{0}\r\n", newLine);
 
